@@ -150,11 +150,13 @@ namespace JSON
                     s += "null";
                 else if (Properties.GetByIndex(i).GetType() == typeof(string))
                     s += string.Format("\"{0}\"", Properties.GetByIndex(i));
+                else if (Properties.GetByIndex(i) is bool)
+                    s += (bool)Properties.GetByIndex(i) ? "true" : "false";
                 else
                     s += Properties.GetByIndex(i).ToString();
 
                 // Print comma
-                if (i < propCount - 1)
+                if (i < Properties.Count - 1)
                     s += ",";
             }
 

@@ -159,6 +159,8 @@ namespace JSON
                     outStr += "null";
                 else if (Properties.GetByIndex(i).GetType() == typeof(string))
                     outStr += string.Format("\"{0}\"", Properties.GetByIndex(i));
+                else if (Properties.GetByIndex(i) is bool)
+                    outStr += (bool)Properties.GetByIndex(i) ? "true" : "false";
                 else
                     outStr += Properties.GetByIndex(i).ToString();
 
