@@ -1,0 +1,10 @@
+namespace clicktoapp
+{
+    /**
+     * The content that the actions act on: the text the user selected.
+    **/
+    public class ActionContent
+    {
+        public string Text { get; set; }
+    }
+}
