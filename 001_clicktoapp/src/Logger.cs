@@ -4,7 +4,7 @@ using System.IO;
 namespace clicktoapp
 {
     /**
-     * Appends a line a message to the log file; until Init names the file it writes nothing.
+     * Appends a line for each message to the log file; until Init names the file it writes nothing.
     **/
     public static class Logger
     {
