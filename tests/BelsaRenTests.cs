@@ -38,19 +38,21 @@ namespace tests
 
             // A copy of sleep under a name of its own, so that only this process can be ended
             string name = "brt" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            File.Copy("/bin/sleep", Path.Combine(dir, name));
+            string sleep = Path.Combine(dir, name);
+            File.Copy("/bin/sleep", sleep);
             string start = Path.Combine(dir, "start.sh");
-            File.WriteAllText(start, "#!/bin/sh\ntouch \"" + Path.Combine(dir, "started") + "\"\n");
-            Process.Start("chmod", "+x \"" + start + "\" \"" + Path.Combine(dir, name) + "\"").WaitForExit();
-            Process victim = Process.Start(Path.Combine(dir, name), "60");
+            string started = Path.Combine(dir, "started");
+            File.WriteAllText(start, "#!/bin/sh\ntouch \"" + started + "\"\n");
+            Process.Start("chmod", "+x \"" + start + "\" \"" + sleep + "\"").WaitForExit();
+            Process victim = Process.Start(sleep, "60");
 
             string log = Path.Combine(dir, "log.txt");
             RunBelsaRen(dir, "\"" + start + "\" " + name + " \"" + log + "\"");
 
             Assert.True(victim.WaitForExit(5000));
-            for (int i = 0; i < 50 && !File.Exists(Path.Combine(dir, "started")); i++)
+            for (int i = 0; i < 50 && !File.Exists(started); i++)
                 Thread.Sleep(100);
-            Assert.True(File.Exists(Path.Combine(dir, "started")));
+            Assert.True(File.Exists(started));
 
             string text = File.ReadAllText(log);
             Assert.Contains("BelsaRen...", text);

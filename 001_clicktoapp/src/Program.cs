@@ -35,16 +35,15 @@ namespace clicktoapp
                 if (preview == "")
                     continue;
 
-                ClickAction shown = action;
                 ToolStripMenuItem item = new ToolStripMenuItem(preview, action.GetImage(), delegate
                 {
                     string startMsg;
 
-                    if (shown.Init(content, history, out startMsg))
-                        shown.Start(content, history, out startMsg);
+                    if (action.Init(content, history, out startMsg))
+                        action.Start(content, history, out startMsg);
 
                     if (startMsg != "")
-                        MessageBox.Show(startMsg, shown.Name);
+                        MessageBox.Show(startMsg, action.Name);
 
                     form.Close();
                 });
