@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using JSON;
 using Xunit;
 
@@ -10,7 +11,7 @@ namespace tests
         public void ParsesObjectAndReadsValues()
         {
             JsonObject jo = new JsonObject("{\"s\":\"a\\nb\\u0041\",\"i\":42,\"l\":3000000000,\"d\":1.5,\"t\":true,\"f\":false,\"z\":null,"
-                + "\"o\":{\"p\":[{\"q\":1},\"r\":2]}}");
+                + "\"e\":\"c:\\\\new\\\\\",\"o\":{\"p\":[{\"q\":1},\"r\":2]}}");
 
             Assert.Equal("a bA", jo["s"]);
             Assert.Equal(42, jo["i"]);
@@ -21,6 +22,7 @@ namespace tests
             Assert.Null(jo["z"]);
             Assert.Null(jo["missing"]);
             Assert.Equal(1.5, jo[0]);
+            Assert.Equal("c:\\new\\", jo["e"]);
 
             JsonArray p = (JsonArray)((JsonObject)jo["o"])["p"];
             Assert.Equal(1, p.JsonObjects[0]["q"]);
@@ -28,13 +30,14 @@ namespace tests
         }
 
         [Fact]
-        public void ParsesArrayOfObjectsAndProperties()
+        public void ParsesArrayOfObjectsValuesAndProperties()
         {
-            JsonArray ja = new JsonArray("[{\"a\":{\"b\":1}},{\"c\":\"x,y\"},\"k\":\"v\",\"n\":[]]");
+            JsonArray ja = new JsonArray("[{\"a\":{\"b\":1}}, {\"c\":\"x,y\\\\\"},{\"d\":\"]\"}, 1, \"p,q\", \"k\":\"v\",\"n\":[]]");
 
-            Assert.Equal(2, ja.JsonObjects.Count);
+            Assert.Equal(3, ja.JsonObjects.Count);
             Assert.Equal(1, ((JsonObject)ja.JsonObjects[0]["a"])["b"]);
-            Assert.Equal("x,y", ja.JsonObjects[1]["c"]);
+            Assert.Equal("x,y\\", ja.JsonObjects[1]["c"]);
+            Assert.Equal(new object[] { 1, "p,q" }, ja.Values);
             Assert.Equal("v", ja["k"]);
             Assert.Empty(((JsonArray)ja["n"]).JsonObjects);
         }
@@ -48,15 +51,37 @@ namespace tests
             string arr = new JsonArray("[{\"a\":1},\"b\":2,\"c\":3]").ToString();
             Assert.Equal("[{\"a\":1},\"b\":2,\"c\":3]", arr);
             Assert.Equal(arr, new JsonArray(arr).ToString());
+
+            Assert.Equal("{\"a\":[1,\"c:\\\\ \\\"q\\\"\"],\"e\":{},\"n\":[],\"p\":\"c:\\\\\"}",
+                new JsonObject("{\n  \"a\": [1, \"c:\\\\ \\\"q\\\"\"],\n  \"e\": { },\n  \"n\": [ ],\n  \"p\": \"c:\\\\\"\n}").ToString());
+        }
+
+        [Fact]
+        public void ReadsAndWritesDecimalsWhateverTheCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                JsonObject jo = new JsonObject("{\"a\":[2.5,\"k\":0.5],\"d\":1.5}");
+                Assert.Equal(1.5, jo["d"]);
+                Assert.Equal("{\"a\":[2.5,\"k\":0.5],\"d\":1.5}", jo.ToString());
+                Assert.EndsWith("\"d\":1.5<br />}", JsonHelper.JsonToHtml(jo));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
         public void RendersHtmlWithEncodedKeysAndStrings()
         {
-            string html = JsonHelper.JsonToHtml(new JsonObject("{\"<k>\":\"a&b\",\"n\":{\"m\":1}}"));
+            string html = JsonHelper.JsonToHtml(new JsonObject("{\"<k>\":\"a&b\",\"n\":{\"m\":3000000000},\"v\":[{},\"w\"]}"));
 
             Assert.Equal("<br />{<br />&nbsp;&nbsp;\"&lt;k&gt;\":\"a&amp;b\",<br />&nbsp;&nbsp;\"n\":"
-                + "<br />&nbsp;&nbsp;{<br />&nbsp;&nbsp;&nbsp;&nbsp;\"m\":1<br />&nbsp;&nbsp;}<br />}", html);
+                + "<br />&nbsp;&nbsp;{<br />&nbsp;&nbsp;&nbsp;&nbsp;\"m\":3000000000<br />&nbsp;&nbsp;},<br />&nbsp;&nbsp;\"v\":<br />&nbsp;&nbsp;["
+                + "<br />&nbsp;&nbsp;&nbsp;&nbsp;{<br />&nbsp;&nbsp;&nbsp;&nbsp;},<br />&nbsp;&nbsp;&nbsp;&nbsp;\"w\"<br />&nbsp;&nbsp;]<br />}", html);
         }
 
         [Fact]

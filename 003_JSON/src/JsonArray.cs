@@ -10,10 +10,11 @@ namespace JSON
     public class JsonArray : JsonHelper
     {
         /// <summary>
-        /// An array holds its object elements and its "key":value elements in separate collections,
-        /// so their original order between the two kinds is lost.
+        /// An array holds its object elements, its plain value elements and its "key":value
+        /// elements in separate collections, so their original order between the kinds is lost.
         /// </summary>
         private List<JsonObject> _JsonObjects;
+        private List<object> _Values;
         private SortedList _Properties;
 
         // Constructor, create instance from the provided string.
@@ -21,6 +22,7 @@ namespace JSON
         {
             _Properties = new SortedList();
             _JsonObjects = new List<JsonObject>();
+            _Values = new List<object>();
 
             // Empty array
             if (JsonString == "[]")
@@ -46,7 +48,11 @@ namespace JSON
                 throw new ArgumentException("Cannot convert invalid JSON String to Json Array");
 
             // Parse JSON string
-            JsonString = JsonString.Substring(StartPos + 1, EndPos - StartPos - 1);                     // Get string inside brackets
+            JsonString = JsonString.Substring(StartPos + 1, EndPos - StartPos - 1).Trim();              // Get string inside brackets
+            // Whitespace alone between the brackets is an empty array too
+            if (JsonString == "")
+                return;
+
             // The split also breaks at commas inside strings and nested brackets; CheckString
             // rejoins the pieces.
             string[] objectStrings = JsonString.Split(new char[] { ',' }); 
@@ -59,9 +65,9 @@ namespace JSON
                 int loopsCount = 0;
                 bool insideString = false;
                 CheckString(s, ref loopsCount, ref insideString);
-                // The pieces are joined until the brackets balance, so a nested object or array
-                // stays whole.
-                while (loopsCount > 0)
+                // The pieces are joined until the brackets balance and the quotes close, so a nested
+                // object or array, or a string with a comma, stays whole.
+                while (loopsCount > 0 || insideString)
                 {
                     i++;
                     s = s + "," + objectStrings[i];
@@ -69,12 +75,22 @@ namespace JSON
 
                 } // while
 
+                // Elements written after ", " begin with whitespace
+                s = s.Trim();
+
                 // If not an object:
                 if (s[0] != '{')
                 {
                     int keyStart = s.IndexOf('"');
                     int keyEnd = s.IndexOf('"', keyStart + 1);
                     int valueStart = s.IndexOf(':', keyEnd + 1);
+
+                    // An element with no "key": in front of it is a plain value
+                    if (s[0] != '"' || valueStart == -1)
+                    {
+                        _Values.Add(FormatJsonProperty(s));
+                        continue;
+                    }
 
                     string key = s.Substring(keyStart + 1, keyEnd - keyStart - 1);
                     string value = s.Substring(valueStart + 1);
@@ -96,6 +112,11 @@ namespace JSON
         public List<JsonObject> JsonObjects
         {
             get {return _JsonObjects;}
+        }
+
+        public List<object> Values
+        {
+            get {return _Values;}
         }
 
         public object this[string Key]
@@ -121,7 +142,7 @@ namespace JSON
         public override string ToString()
         {
             // Pretend there are commas until we are near the end of the array
-            int propCount = Properties.Count + JsonObjects.Count;
+            int propCount = Properties.Count + JsonObjects.Count + Values.Count;
 
             string s = "";
 
@@ -138,7 +159,25 @@ namespace JSON
                     s += ",";
             }
 
-            // Print properties second
+            // Print plain values second
+            foreach (object v in Values)
+            {
+                if (v == null)
+                    s += "null";
+                else if (v.GetType() == typeof(string))
+                    s += string.Format("\"{0}\"", ((string)v).Replace("\\", "\\\\").Replace("\"", "\\\""));
+                else if (v is bool)
+                    s += (bool)v ? "true" : "false";
+                else
+                    s += Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
+
+                count++;
+
+                if (count < propCount)
+                    s += ",";
+            }
+
+            // Print properties third
             for (int i = 0; i < Properties.Count; i++)
             {
 
@@ -149,11 +188,11 @@ namespace JSON
                 if (Properties.GetByIndex(i) == null)
                     s += "null";
                 else if (Properties.GetByIndex(i).GetType() == typeof(string))
-                    s += string.Format("\"{0}\"", Properties.GetByIndex(i));
+                    s += string.Format("\"{0}\"", ((string)Properties.GetByIndex(i)).Replace("\\", "\\\\").Replace("\"", "\\\""));
                 else if (Properties.GetByIndex(i) is bool)
                     s += (bool)Properties.GetByIndex(i) ? "true" : "false";
                 else
-                    s += Properties.GetByIndex(i).ToString();
+                    s += Convert.ToString(Properties.GetByIndex(i), System.Globalization.CultureInfo.InvariantCulture);
 
                 // Print comma
                 if (i < Properties.Count - 1)

@@ -24,9 +24,10 @@ namespace JSON
             for (int i = 0; i < s.Length; i++)
             {
                 // Prevent issues with JSON/C# escape characters
-                if (i != s.Length-1 && s[i] == '\\' && s[i + 1] == '"')
+                if (i != s.Length-1 && s[i] == '\\')
                 {
-                    // The escaped quote is skipped so it cannot end a string early.
+                    // The escaped character is skipped, so an escaped quote cannot end a string
+                    // early and an escaped backslash cannot escape the quote after it.
                     i++;
                     continue;
                 }
@@ -58,8 +59,8 @@ namespace JSON
 
             for (int i = 0; i < s.Length; i++ )
             {
-                // A backslash followed by anything other than n, r or u is dropped together with
-                // nothing else, and the character after it is kept on the next pass.
+                // A backslash followed by anything other than n, r or u is dropped, and the
+                // character after it is kept as it is, so \\ gives one backslash.
                 if (s[i] == '\\')
                 {
                     // Newline or carriage return
@@ -78,6 +79,11 @@ namespace JSON
 
                         i += 5;
                     }
+                    else
+                    {
+                        s2 += s[i + 1];
+                        i++;
+                    }
                 }
                 else
                     s2 += s[i];
@@ -94,6 +100,9 @@ namespace JSON
         {
             try
             {
+                // Whitespace around the value, as pretty-printed JSON has it, is not part of it
+                JsonString = JsonString.Trim();
+
                 //Checking to see whether the string is an array
                 if (JsonString[0]=='[' && JsonString[JsonString.Length-1]==']')
                 {
@@ -128,7 +137,7 @@ namespace JSON
                         return null;
 
                     else if (JsonString.Contains("."))
-                        return System.Convert.ToDouble(JsonString);
+                        return System.Convert.ToDouble(JsonString, CultureInfo.InvariantCulture);
 
                     else
                     {
@@ -198,11 +207,11 @@ namespace JSON
                     msg += OutputJsonLine(string.Format("\"{0}\":\"{1}\"", EncodeHtml(Properties.GetKey(i)), EncodeHtml(Properties.GetByIndex(i))), level + 1);
 
                 }
-                else if (Properties.GetByIndex(i).GetType() == typeof(int) || Properties.GetByIndex(i).GetType() == typeof(bool) || Properties.GetByIndex(i).GetType() == typeof(double))
+                else if (Properties.GetByIndex(i).GetType() == typeof(int) || Properties.GetByIndex(i).GetType() == typeof(long) || Properties.GetByIndex(i).GetType() == typeof(bool) || Properties.GetByIndex(i).GetType() == typeof(double))
                 {
 
                     //else, just output the value without quotes
-                    msg += OutputJsonLine(string.Format("\"{0}\":{1}", EncodeHtml(Properties.GetKey(i)), Properties.GetByIndex(i).ToString()), level + 1);
+                    msg += OutputJsonLine(string.Format("\"{0}\":{1}", EncodeHtml(Properties.GetKey(i)), EncodeHtml(Properties.GetByIndex(i))), level + 1);
 
                 }
                 else if (Properties.GetByIndex(i).GetType() == typeof(JsonObject))
@@ -224,17 +233,33 @@ namespace JSON
                     msg += OutputJsonLine("[", level + 1);
 
                     int count2 = 1;
-                    // Objects in an array are written before its named properties, matching
-                    // JsonArray.ToString.
+                    int count3 = obj.JsonObjects.Count + obj.Values.Count + obj.Properties.Count;
+                    // Objects in an array are written before its plain values and its named
+                    // properties, matching JsonArray.ToString.
                     foreach (JsonObject obj2 in obj.JsonObjects)
                     {
                         msg += OutputJson(obj2, level + 2);
 
-                        if (count2 < obj.JsonObjects.Count)
+                        if (count2 < count3)
                             msg += ",";
 
                         count2 += 1;
 
+                    }
+
+                    foreach (object value in obj.Values)
+                    {
+                        if (value == null)
+                            msg += OutputJsonLine("null", level + 2);
+                        else if (value.GetType() == typeof(string))
+                            msg += OutputJsonLine(string.Format("\"{0}\"", EncodeHtml(value)), level + 2);
+                        else
+                            msg += OutputJsonLine(EncodeHtml(value), level + 2);
+
+                        if (count2 < count3)
+                            msg += ",";
+
+                        count2 += 1;
                     }
 
                     msg += OutputProperties(obj.Properties, level + 2);

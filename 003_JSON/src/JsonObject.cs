@@ -38,8 +38,8 @@ namespace JSON
             if (StartPos == -1 || EndPos == -1)
                 throw new ArgumentException("Cannot convert invalid JSON String to Json Object");
 
-            // Cut off the opening and closing brackets 
-            JsonString = JsonString.Substring(StartPos + 1, EndPos - StartPos - 1);
+            // Cut off the opening and closing brackets, and the whitespace inside them
+            JsonString = JsonString.Substring(StartPos + 1, EndPos - StartPos - 1).Trim();
 
             // Split by the comma; remove the comma only if it is not between two quotes
             int LastIndex = 0;
@@ -50,10 +50,10 @@ namespace JSON
             for (int j = 0; j < JsonString.Length; j++)
             {
                 // Prevent issues with JSON/C# escape characters
-                if (JsonString[j] == '\\' && JsonString[j + 1] == '"')
+                if (JsonString[j] == '\\')
                 {
-                    // Skips the quote after a backslash so an escaped quote does not flip
-                    // InsideString.
+                    // Skips the character after a backslash, so an escaped quote does not flip
+                    // InsideString and an escaped backslash does not escape the quote after it.
                     j++;
                     continue;
                 }
@@ -65,8 +65,8 @@ namespace JSON
                 // If comma is not within a string, add substring to List
                 if (JsonString[j] == ',' && !InsideString)
                 {
-                    // Pieces keep their leading whitespace, so a value such as " 5" reaches
-                    // FormatJsonProperty unchanged.
+                    // Pieces keep their leading whitespace; FormatJsonProperty trims a value such
+                    // as " 5".
                     objectStrings.Add(JsonString.Substring(LastIndex, j - LastIndex));
                     LastIndex = j + 1;
                 }
@@ -144,8 +144,7 @@ namespace JSON
 
         public override string ToString()
         {
-            // Strings are written back without escaping, so a value containing a quote yields text
-            // that does not parse the same way.
+            // Backslashes and quotes in strings are escaped, so the text parses back the same way.
             string outStr = "";
 
             outStr += "{";
@@ -158,11 +157,11 @@ namespace JSON
                 if (Properties.GetByIndex(i) == null)
                     outStr += "null";
                 else if (Properties.GetByIndex(i).GetType() == typeof(string))
-                    outStr += string.Format("\"{0}\"", Properties.GetByIndex(i));
+                    outStr += string.Format("\"{0}\"", ((string)Properties.GetByIndex(i)).Replace("\\", "\\\\").Replace("\"", "\\\""));
                 else if (Properties.GetByIndex(i) is bool)
                     outStr += (bool)Properties.GetByIndex(i) ? "true" : "false";
                 else
-                    outStr += Properties.GetByIndex(i).ToString();
+                    outStr += Convert.ToString(Properties.GetByIndex(i), System.Globalization.CultureInfo.InvariantCulture);
 
                 // Print comma
                 if (i < Properties.Count - 1)
