@@ -24,10 +24,6 @@ namespace JSON
             _JsonObjects = new List<JsonObject>();
             _Values = new List<object>();
 
-            // Empty array
-            if (JsonString == "[]")
-                return;
-
             // Get rid of whitespace
             JsonString = JsonString.Replace("\r", "");
             // Line breaks and tabs are removed everywhere, including inside string values.
@@ -49,7 +45,7 @@ namespace JSON
 
             // Parse JSON string
             JsonString = JsonString.Substring(StartPos + 1, EndPos - StartPos - 1).Trim();              // Get string inside brackets
-            // Whitespace alone between the brackets is an empty array too
+            // Empty array, also with whitespace alone between the brackets
             if (JsonString == "")
                 return;
 
@@ -162,15 +158,7 @@ namespace JSON
             // Print plain values second
             foreach (object v in Values)
             {
-                if (v == null)
-                    s += "null";
-                else if (v.GetType() == typeof(string))
-                    s += string.Format("\"{0}\"", ((string)v).Replace("\\", "\\\\").Replace("\"", "\\\""));
-                else if (v is bool)
-                    s += (bool)v ? "true" : "false";
-                else
-                    s += Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
-
+                s += WriteJsonValue(v);
                 count++;
 
                 if (count < propCount)
@@ -185,14 +173,7 @@ namespace JSON
                 s += string.Format("\"{0}\":", Properties.GetKey(i));
 
                 // Print value
-                if (Properties.GetByIndex(i) == null)
-                    s += "null";
-                else if (Properties.GetByIndex(i).GetType() == typeof(string))
-                    s += string.Format("\"{0}\"", ((string)Properties.GetByIndex(i)).Replace("\\", "\\\\").Replace("\"", "\\\""));
-                else if (Properties.GetByIndex(i) is bool)
-                    s += (bool)Properties.GetByIndex(i) ? "true" : "false";
-                else
-                    s += Convert.ToString(Properties.GetByIndex(i), System.Globalization.CultureInfo.InvariantCulture);
+                s += WriteJsonValue(Properties.GetByIndex(i));
 
                 // Print comma
                 if (i < Properties.Count - 1)

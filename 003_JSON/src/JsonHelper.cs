@@ -163,6 +163,22 @@ namespace JSON
 
         } // FormatJsonProperty
 
+        /**
+         * Writes a value back as JSON text, the other way from FormatJsonProperty.
+         * Backslashes and quotes in strings are escaped, so the text parses back the same way.
+        **/
+        internal static string WriteJsonValue(object value)
+        {
+            if (value == null)
+                return "null";
+            else if (value.GetType() == typeof(string))
+                return string.Format("\"{0}\"", ((string)value).Replace("\\", "\\\\").Replace("\"", "\\\""));
+            else if (value is bool)
+                return (bool)value ? "true" : "false";
+            else
+                return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
 
         public static string JsonToHtml(JsonObject JO)
         {

@@ -144,7 +144,6 @@ namespace JSON
 
         public override string ToString()
         {
-            // Backslashes and quotes in strings are escaped, so the text parses back the same way.
             string outStr = "";
 
             outStr += "{";
@@ -154,14 +153,7 @@ namespace JSON
                 outStr += string.Format("\"{0}\":", Properties.GetKey(i));
 
                 // Print value
-                if (Properties.GetByIndex(i) == null)
-                    outStr += "null";
-                else if (Properties.GetByIndex(i).GetType() == typeof(string))
-                    outStr += string.Format("\"{0}\"", ((string)Properties.GetByIndex(i)).Replace("\\", "\\\\").Replace("\"", "\\\""));
-                else if (Properties.GetByIndex(i) is bool)
-                    outStr += (bool)Properties.GetByIndex(i) ? "true" : "false";
-                else
-                    outStr += Convert.ToString(Properties.GetByIndex(i), System.Globalization.CultureInfo.InvariantCulture);
+                outStr += JsonHelper.WriteJsonValue(Properties.GetByIndex(i));
 
                 // Print comma
                 if (i < Properties.Count - 1)
