@@ -47,22 +47,22 @@ namespace clicktoapp
             return "Call " + _phone;
         }
 
-        static string ReplaceAll(string p, string p_2)
+        static string ReplaceAll(string text, string characters)
         {
-            string s = p;
+            string s = text;
 
-            for (int i = 0; i < p_2.Length; i++) {
-                s = s.Replace(p_2[i], ' ');
+            for (int i = 0; i < characters.Length; i++) {
+                s = s.Replace(characters[i], ' ');
             }
 
             return s;
         }
 
-        string GetPhoneNumber(string p)
+        string GetPhoneNumber(string text)
         {
             // Separators are stripped first, so "+49 (30) 123-456" becomes "+4930123456" and
             // passes.
-            string s = p.Trim();
+            string s = text.Trim();
 
             s = s.Replace(" ", "");
             s = s.Replace("-", "");
@@ -83,9 +83,9 @@ namespace clicktoapp
             return s;
         }
 
-        bool ContainsAny(string s, string p_2) {
-            for (int i = 0; i < p_2.Length; i++) {
-                if (s.Contains(p_2[i] + ""))
+        bool ContainsAny(string s, string characters) {
+            for (int i = 0; i < characters.Length; i++) {
+                if (s.Contains(characters[i] + ""))
                     return true;
             }
             return false;
@@ -125,12 +125,9 @@ namespace clicktoapp
 
             Skype skype = null;
 
-            msg = "";
-
             try
             {
-                if (skype == null)
-                    skype = new SKYPE4COMLib.Skype();
+                skype = new Skype();
 
                 if (!skype.Client.IsRunning)
                 {
