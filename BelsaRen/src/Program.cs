@@ -31,7 +31,7 @@ namespace BelsaRen
                 clicktoapp.Logger.Init(VERSION, logFile);
                 clicktoapp.Logger.LogToFile("BelsaRen...");
 
-                bool found = IsRunning(proc, true);
+                IsRunning(proc, true);
 
                 // Polls up to 10 times at 500 ms, about 5 seconds, then launches whether or not
                 // the process has exited.
@@ -57,7 +57,7 @@ namespace BelsaRen
 
         }
 
-        private static bool IsRunning(string p, bool p_2)
+        private static bool IsRunning(string name, bool kill)
         {
             try
             {
@@ -66,17 +66,17 @@ namespace BelsaRen
                 for (int i = 0; i < procs.Length; i++)
                 {
 
-                    // Names are lowercased but p is not, so p must be given in lower case to
-                    // match; p + ".exe" lets the argument carry the extension.
-                    if (procs[i].ProcessName.ToLower() == p || procs[i].ProcessName.ToLower() == p + ".exe")
+                    // Process names are lowercased but name is not, so it must be given in lower
+                    // case to match; name + ".exe" lets the argument carry the extension.
+                    if (procs[i].ProcessName.ToLower() == name || procs[i].ProcessName.ToLower() == name + ".exe")
                     {
-                        if (p_2)
+                        if (kill)
                         {
-                            clicktoapp.Logger.LogToFile ("Found/kill: " + p);
+                            clicktoapp.Logger.LogToFile ("Found/kill: " + name);
                             procs[i].Kill();
                         }
 
-                        // Stops at the first match, so when p_2 is true only one process of that
+                        // Stops at the first match, so when kill is true only one process of that
                         // name is killed per call.
                         return true;
                     }
