@@ -106,14 +106,12 @@ namespace JSON
                 //Checking to see whether the string is an array
                 if (JsonString[0]=='[' && JsonString[JsonString.Length-1]==']')
                 {
-                    JsonArray obj = new JsonArray(JsonString);
-                    return obj;
+                    return new JsonArray(JsonString);
 
                 //Checking whether the string is another Json Object
                 } else if (JsonString[0]=='{' && JsonString[JsonString.Length-1]=='}')
                 {
-                    JsonObject obj = new JsonObject(JsonString);
-                    return obj;
+                    return new JsonObject(JsonString);
                     
                 //Given string is just an ordinary string
                 } else if (JsonString[0]=='"' && JsonString[JsonString.Length-1]=='"')
@@ -182,8 +180,7 @@ namespace JSON
 
         public static string JsonToHtml(JsonObject JO)
         {
-            string msg = OutputJson(JO,0);
-            return msg;
+            return OutputJson(JO,0);
 
         }
 
@@ -248,18 +245,18 @@ namespace JSON
                     msg += OutputJsonLine(string.Format("\"{0}\":", EncodeHtml(Properties.GetKey(i))), level + 1);
                     msg += OutputJsonLine("[", level + 1);
 
-                    int count2 = 1;
-                    int count3 = obj.JsonObjects.Count + obj.Values.Count + obj.Properties.Count;
+                    int elementNumber = 1;
+                    int elementCount = obj.JsonObjects.Count + obj.Values.Count + obj.Properties.Count;
                     // Objects in an array are written before its plain values and its named
                     // properties, matching JsonArray.ToString.
                     foreach (JsonObject obj2 in obj.JsonObjects)
                     {
                         msg += OutputJson(obj2, level + 2);
 
-                        if (count2 < count3)
+                        if (elementNumber < elementCount)
                             msg += ",";
 
-                        count2 += 1;
+                        elementNumber += 1;
 
                     }
 
@@ -272,10 +269,10 @@ namespace JSON
                         else
                             msg += OutputJsonLine(EncodeHtml(value), level + 2);
 
-                        if (count2 < count3)
+                        if (elementNumber < elementCount)
                             msg += ",";
 
-                        count2 += 1;
+                        elementNumber += 1;
                     }
 
                     msg += OutputProperties(obj.Properties, level + 2);
